@@ -81,7 +81,7 @@ public class Phoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
             {
                 restartTimer();
             }
-            if (Game)
+            if (!Game)
             {
                 if (readytoStart)
                 {
