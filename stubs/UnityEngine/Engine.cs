@@ -79,9 +79,8 @@ namespace UnityEngine
 
         static void Phase(string message)
         {
-            List<Component> all = Live<Component>().ToList();
-            foreach (Component c in all) if (c.on && !c.started) { c.started = true; Send(c, "Start"); }
-            foreach (Component c in Live<Component>().ToList()) if (c.on && c.started) Send(c, message);
+            foreach (Component c in Live<Component>()) if (c.on && !c.started) { c.started = true; Send(c, "Start"); }
+            foreach (Component c in Live<Component>()) if (c.on && c.started) Send(c, message);
         }
 
         static bool Alive(MonoBehaviour b) => !b.destroyed && !b.gameObject.destroyed && b.gameObject.activeInHierarchy;
@@ -109,7 +108,6 @@ namespace UnityEngine
         internal static T Attach<T>(GameObject g, T c) where T : Component
         {
             c.gameObject = g;
-            c.name = g.name;
             g.components.Add(c);
             return c;
         }
@@ -125,9 +123,14 @@ namespace UnityEngine
         internal static GameObject Root(GameObject g) => g.transform.parent == null ? g : Root(g.transform.parent.gameObject);
 
         /// <summary>The components of type T on the live, active objects of the scenes.</summary>
-        internal static IEnumerable<T> Live<T>() => objects.ToArray()
-            .Where(g => !g.destroyed && g.activeInHierarchy)
-            .SelectMany(g => g.components.ToArray().Where(c => !c.destroyed).OfType<T>());
+        internal static List<T> Live<T>()
+        {
+            var live = new List<T>();
+            foreach (GameObject g in objects)
+                if (!g.destroyed && g.activeInHierarchy)
+                    foreach (Component c in g.components) if (!c.destroyed && c is T t) live.Add(t);
+            return live;
+        }
 
         // Awake when an active object is made or activated; OnEnable / OnDisable as a component starts or stops running.
         internal static void Refresh(Component c)

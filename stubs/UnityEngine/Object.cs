@@ -17,7 +17,7 @@ namespace UnityEngine
         static int count;
         internal readonly int id = ++count;
         internal bool destroyed;
-        public string name;
+        public virtual string name { get; set; }
 
         // A destroyed object compares equal to null, as in Unity.
         static bool Dead(Object o) => o is null || o.destroyed;
@@ -73,7 +73,11 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components) if (!c.destroyed && c is T found) return found;
+            return default;
+        }
         public T GetComponentInChildren<T>() => Engine.Tree(this, true).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
         public T GetComponentInParent<T>()
         {
@@ -92,6 +96,7 @@ namespace UnityEngine
     {
         internal bool awoken, on, started;
         public GameObject gameObject { get; internal set; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();

@@ -96,16 +96,19 @@ namespace UnityEngine
         internal static void Step()
         {
             foreach (Rigidbody rb in Engine.Live<Rigidbody>().ToList()) rb.Move();
-            List<Collider> all = Colliders().ToList();
+            List<Collider> all = Colliders().OrderBy(c => c.id).ToList();
+            List<bool> bodies = all.Select(c => c.attachedRigidbody != null).ToList();
+            List<Vector3> at = all.Select(c => c.transform.position).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    Collider a = all[i].id < all[j].id ? all[i] : all[j], b = a == all[i] ? all[j] : all[i];
-                    bool moved = a.attachedRigidbody != null || b.attachedRigidbody != null;
+                    Collider a = all[i], b = all[j];
+                    bool moved = bodies[i] || bodies[j];
                     bool controller = a is CharacterController || b is CharacterController;
                     bool trigger = (a.isTrigger || b.isTrigger) && (moved || controller);
-                    if (!trigger && (a.isTrigger || b.isTrigger || !moved || controller) || !Meet(a, b)) continue;
+                    if (!trigger && (a.isTrigger || b.isTrigger || !moved || controller)) continue;
+                    if (Vector3.Distance(at[i], at[j]) >= a.Radius + b.Radius || Within(a, b) || Within(b, a)) continue;
                     now.Add((a, b));
                     if (trigger)
                     {
