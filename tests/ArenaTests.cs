@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Photon.Pun;
 using UnityEngine;
@@ -34,16 +33,6 @@ public class ArenaTests
         other.AddComponent<CharacterController>().radius = 0.3f;
         other.transform.position = at;
         return other;
-    }
-
-    static string Logged(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        Play.Run(commands);
-        Console.SetOut(console);
-        return log.ToString();
     }
 
     [Fact]
@@ -245,8 +234,8 @@ public class ArenaTests
     {
         AvatarCom avatar = Play.Arena(0);
         WalkTo(avatar, -20, -3, true);
-        Assert.DoesNotContain("Yeet", Logged("frames 1"));
-        Assert.Contains("Yeet", Logged("frames 30 W"));
+        Assert.DoesNotContain("Yeet", Play.Logged("frames 1"));
+        Assert.Contains("Yeet", Play.Logged("frames 30 W"));
     }
 
     [Fact]

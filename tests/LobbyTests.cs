@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Photon.Pun;
@@ -53,11 +52,7 @@ public class LobbyTests
         Assert.Equal("Arena", Scene);
         Assert.False(PhotonNetwork.CurrentRoom.IsOpen);
 
-        var log = new StringWriter();
-        Console.SetOut(log);
-        Play.Run("leave bob");
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.Contains("bobragequit.", log.ToString());
+        Assert.Contains("bobragequit.", Play.Logged("leave bob"));
     }
 
     [Fact]

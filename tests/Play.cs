@@ -19,6 +19,17 @@ static class Play
         foreach (string command in commands) Program.Run(command);
     }
 
+    /// <summary>What the commands wrote to standard output.</summary>
+    public static string Logged(params string[] commands)
+    {
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        Run(commands);
+        System.Console.SetOut(console);
+        return log.ToString();
+    }
+
     public static GameObject Find(string name) => Engine.Objects.FirstOrDefault(g => g.name == name);
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
     public static string Text(string name) => Get<UnityEngine.UI.Text>(name)?.text ?? Get<TextMesh>(name).text;

@@ -123,7 +123,7 @@ namespace UnityEngine
                     }
                 }
             foreach (var (a, b) in touching)
-                if (!now.Contains((a, b)) && a.isTrigger | b.isTrigger && a && b && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
+                if (!now.Contains((a, b)) && (a.isTrigger || b.isTrigger) && a && b && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
                 {
                     Engine.SendToObject(a.gameObject, "OnTriggerExit", b);
                     Engine.SendToObject(b.gameObject, "OnTriggerExit", a);
