@@ -15,7 +15,6 @@ namespace Photon.Realtime
     public class Player
     {
         public string NickName = "";
-        public int ActorNumber;
     }
 
     public class RoomOptions
@@ -91,8 +90,8 @@ namespace Photon.Pun
     {
         static readonly List<object> targets = new List<object>();
         static readonly List<Room> rooms = new List<Room>();
-        static Player local = new Player { ActorNumber = 1 };
-        static int actors = 1, views = 1000;
+        static Player local = new Player();
+        static int views = 1000;
 
         public static ServerSettings PhotonServerSettings = new ServerSettings();
         public static bool AutomaticallySyncScene;
@@ -179,7 +178,7 @@ namespace Photon.Pun
         {
             Room room = CurrentRoom;
             if (room == null || !room.IsOpen || room.MaxPlayers > 0 && room.players.Count >= room.MaxPlayers) return false;
-            var player = new Player { NickName = nickName, ActorNumber = ++actors };
+            var player = new Player { NickName = nickName };
             room.players.Add(player);
             Call(c => c.OnPlayerEnteredRoom(player));
             return true;
@@ -203,7 +202,7 @@ namespace Photon.Pun
             CurrentRoom = null;
             IsConnected = false;
             AutomaticallySyncScene = false;
-            local = new Player { ActorNumber = 1 };
+            local = new Player();
             PhotonServerSettings = new ServerSettings();
         }
     }

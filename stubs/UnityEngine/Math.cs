@@ -126,7 +126,6 @@ namespace UnityEngine
         public static bool operator !=(Color p, Color q) => !(p == q);
         public override bool Equals(object o) => o is Color c && this == c;
         public override int GetHashCode() => (r, g, b, a).GetHashCode();
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public static class Mathf

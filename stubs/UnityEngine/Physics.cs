@@ -55,7 +55,7 @@ namespace UnityEngine
                 Vector3 normal = (transform.position - c.transform.position).normalized;
                 Engine.SendToObject(gameObject, "OnControllerColliderHit", new ControllerColliderHit
                 {
-                    gameObject = c.gameObject, collider = c, normal = normal, point = c.transform.position + normal * c.Radius
+                    gameObject = c.gameObject, normal = normal, point = c.transform.position + normal * c.Radius
                 });
             }
         }
@@ -64,15 +64,10 @@ namespace UnityEngine
     public class ControllerColliderHit
     {
         public GameObject gameObject;
-        public Collider collider;
         public Vector3 normal, point;
     }
 
-    public class Collision
-    {
-        public GameObject gameObject;
-        public Collider collider;
-    }
+    public class Collision { }
 
     public static class Physics
     {
@@ -118,8 +113,8 @@ namespace UnityEngine
                     }
                     else if (!touching.Contains((a, b)))
                     {
-                        Engine.SendToObject(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-                        Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+                        Engine.SendToObject(a.gameObject, "OnCollisionEnter", new Collision());
+                        Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision());
                     }
                 }
             foreach (var (a, b) in touching)

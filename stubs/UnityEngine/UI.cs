@@ -85,10 +85,7 @@ namespace UnityEngine.UI
         public Color color = Color.black;
     }
 
-    public class Image : Behaviour
-    {
-        public Color color = Color.white;
-    }
+    public class Image : Behaviour { }
 
     public class Slider : Behaviour
     {
