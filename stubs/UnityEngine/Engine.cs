@@ -142,7 +142,7 @@ namespace UnityEngine
                 c.awoken = true;
                 Send(c, "Awake");
             }
-            bool on = live && !c.destroyed && (!(c is Behaviour b) || b.enabled);
+            bool on = live && (!(c is Behaviour b) || b.enabled);
             if (on != c.on)
             {
                 c.on = on;
