@@ -35,8 +35,11 @@ public static class Program
             case "leave" when words.Length > 1:
                 if (!PhotonNetwork.RemotePlayerLeaves(words[1])) Console.WriteLine(words[1] + " is not in the room.");
                 break;
+            case "spawn" when words.Length > 4 && int.TryParse(words[2], out int role) && float.TryParse(words[3], out float x) && float.TryParse(words[4], out float z):
+                Spawn(words[1], role, new Vector3(x, 0, z));
+                break;
             case "quit": return false;
-            default: Console.WriteLine("Commands: frames N [KEY ...], click NAME, show NAME, join NICK, leave NICK, quit"); break;
+            default: Console.WriteLine("Commands: frames N [KEY ...], click NAME, show NAME, join NICK, leave NICK, spawn NICK ROLE X Z, quit"); break;
         }
         PrintTexts();
         return true;
@@ -58,6 +61,15 @@ public static class Program
             Engine.Frame(held, mouseX, mouseY);
             PrintTexts();
         }
+    }
+
+    // that player's avatar, as its client makes it, then the role its owner sends (PUN hands a new copy the buffered RPCs)
+    static void Spawn(string nickName, int role, Vector3 at)
+    {
+        GameObject avatar = PhotonNetwork.RemoteInstantiate(nickName, "PhotonPrefabs/PlayerAvatar", at, Quaternion.identity);
+        if (avatar == null) Console.WriteLine(nickName + " is not in the room.");
+        else try { avatar.GetComponent<PhotonView>().RPC("RPC_AddChar", RpcTarget.All, role); }
+            catch (Exception e) { Console.Error.WriteLine(e); }
     }
 
     static void Click(string name)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Photon.Pun;
 using UnityEngine;
 using Xunit;
@@ -25,14 +26,6 @@ public class ArenaTests
         bullet.GetComponent<bulletinfo>().AD = ad;
         if (tag != null) bullet.tag = tag;
         Play.Run("frames 1");
-    }
-
-    static GameObject SecondAvatar(Vector3 at)
-    {
-        var other = new GameObject("Other") { tag = "Avatar" };
-        other.AddComponent<CharacterController>().radius = 0.3f;
-        other.transform.position = at;
-        return other;
     }
 
     [Fact]
@@ -121,10 +114,12 @@ public class ArenaTests
         Assert.True(avatar.currentHealth < 200);
         Assert.True(combat.currentHealth > 550);
 
-        GameObject other = SecondAvatar(sentry.transform.position + new Vector3(0, 0, -4));
-        Play.Run("frames 2");
+        Play.Run("join bob", "spawn bob 0 -1.4 6", "frames 2");
+        GameObject other = Engine.Objects.Single(g => g.name == "PlayerAvatar(Clone)" && !g.GetComponent<PhotonView>().IsMine);
         Vector3 aim = sentry.GetComponent<betterrailscript>().bulletorg.forward, toOther = (other.transform.position - sentry.transform.position).normalized;
         Assert.True(Vector3.Distance(aim, toOther) < 0.01f);
+        string log = Play.Logged("frames 20");
+        Assert.True(Regex.Matches(log, "Regen\\?").Count > Regex.Matches(log, "oooooof").Count);
 
         other.transform.position += new Vector3(0, 0, 20);
         Play.Run("frames 100 S", "frames 160");
@@ -209,15 +204,14 @@ public class ArenaTests
     {
         AvatarCom engineer = Play.Arena(4);
         Play.Run("frames 260");
-        GameObject other = SecondAvatar(engineer.transform.position + new Vector3(0, 0, 1));
-        Play.Run("frames 1");
+        Assert.Equal("bob is not in the room.", Play.Logged("spawn bob 0 0 -29").Trim());
+        Play.Run("join bob", "spawn bob 0 0 -29", "frames 2");
         Assert.Equal("Pres U to give bullets", Play.Text("Game"));
         Play.Run("frames 1 U");
         Assert.NotNull(Play.Find("Cube(Clone)"));
         Play.Run("frames 15");
         Assert.Null(Play.Find("Cube(Clone)"));
-        other.transform.position += new Vector3(0, 0, 5);
-        Play.Run("frames 1");
+        Play.Run("frames 100 D");
         Assert.Equal("", Play.Text("Game"));
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN 2 (Photon.Pun, Photon.Realtime) and the Photon cloud: one local client and an in-process
 // server, in the way PUN's offline mode behaves. No other client runs here: the host lets remote players enter and
-// leave a room by a call. Not Photon's code.
+// leave a room, and instantiate a prefab there, by a call. Not Photon's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,10 +63,10 @@ namespace Photon.Pun
     public class PhotonView : MonoBehaviour
     {
         public int ViewID;
-        internal bool mine;
+        internal Player owner;
 
-        /// <summary>Made by the local player's Instantiate, or a scene object while the local player is master.</summary>
-        public bool IsMine => mine || PhotonNetwork.IsMasterClient;
+        /// <summary>Made by the local player's Instantiate, or a scene object (no owner) while the local player is master.</summary>
+        public bool IsMine => owner == null ? PhotonNetwork.IsMasterClient : owner == PhotonNetwork.local;
 
         /// <summary>Calls every [PunRPC] method of that name on this object, on the clients the target reaches.</summary>
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
@@ -90,7 +90,7 @@ namespace Photon.Pun
     {
         static readonly List<object> targets = new List<object>();
         static readonly List<Room> rooms = new List<Room>();
-        static Player local = new Player();
+        internal static Player local = new Player();
         static int views = 1000;
 
         public static ServerSettings PhotonServerSettings = new ServerSettings();
@@ -166,11 +166,23 @@ namespace Photon.Pun
         public static void LoadLevel(int levelNumber) => SceneManager.LoadScene(levelNumber);
 
         /// <summary>Copies the Resources prefab; its PhotonViews are the local player's, with new ViewIDs.</summary>
-        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0)
+        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0) => Make(local, prefabName, position, rotation);
+
+        static GameObject Make(Player owner, string prefabName, Vector3 position, Quaternion rotation)
         {
             GameObject copy = UnityEngine.Object.Instantiate((GameObject)Resources.Load(prefabName), position, rotation);
-            foreach (PhotonView v in Engine.Tree(copy).SelectMany(g => g.components.OfType<PhotonView>())) { v.mine = true; v.ViewID = ++views; }
+            foreach (PhotonView v in Engine.Tree(copy).SelectMany(g => g.components.OfType<PhotonView>())) { v.owner = owner; v.ViewID = ++views; }
             return copy;
+        }
+
+        static Player Remote(string nickName) => CurrentRoom?.players.FirstOrDefault(p => p != local && p.NickName == nickName);
+
+        /// <summary>Host call: a remote player in the room instantiates the prefab as its client would: its PhotonViews are
+        /// that player's, with new ViewIDs. Null when no such player is in the room.</summary>
+        public static GameObject RemoteInstantiate(string nickName, string prefabName, Vector3 position, Quaternion rotation)
+        {
+            Player player = Remote(nickName);
+            return player == null ? null : Make(player, prefabName, position, rotation);
         }
 
         /// <summary>Host call: a remote player enters the local player's room, if it is open and not full.</summary>
@@ -187,7 +199,7 @@ namespace Photon.Pun
         /// <summary>Host call: a remote player leaves the local player's room.</summary>
         public static bool RemotePlayerLeaves(string nickName)
         {
-            Player player = CurrentRoom?.players.FirstOrDefault(p => p != local && p.NickName == nickName);
+            Player player = Remote(nickName);
             if (player == null) return false;
             CurrentRoom.players.Remove(player);
             Call(c => c.OnPlayerLeftRoom(player));
