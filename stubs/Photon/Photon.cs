@@ -196,12 +196,13 @@ namespace Photon.Pun
             return true;
         }
 
-        /// <summary>Host call: a remote player leaves the local player's room.</summary>
+        /// <summary>Host call: a remote player leaves the local player's room; what it instantiated goes with it.</summary>
         public static bool RemotePlayerLeaves(string nickName)
         {
             Player player = Remote(nickName);
             if (player == null) return false;
             CurrentRoom.players.Remove(player);
+            foreach (PhotonView v in Engine.Objects.SelectMany(g => g.components.OfType<PhotonView>()).Where(v => v.owner == player)) UnityEngine.Object.Destroy(v.gameObject);
             Call(c => c.OnPlayerLeftRoom(player));
             return true;
         }
