@@ -51,8 +51,8 @@ public static class Program
         float mouseX = 0, mouseY = 0;
         foreach (string key in keys)
         {
-            if (key.StartsWith("MouseX=")) mouseX = float.Parse(key.Substring(7));
-            else if (key.StartsWith("MouseY=")) mouseY = float.Parse(key.Substring(7));
+            if (key.StartsWith("MouseX=") && float.TryParse(key.Substring(7), out float x)) mouseX = x;
+            else if (key.StartsWith("MouseY=") && float.TryParse(key.Substring(7), out float y)) mouseY = y;
             else if (Enum.TryParse(key, true, out KeyCode code)) held.Add(code);
             else { Console.WriteLine("No key " + key); return; }
         }

@@ -23,7 +23,7 @@ public class Baseplates : MonoBehaviour
                 BP.GetComponentInParent<Base>().TakeDamage(other.GetComponent<bulletinfo>().AD * 3);
             }
         }
-        if (other.tag == "mycan" && other.attachedRigidbody != null)
+        else if (other.tag == "mycan" && other.attachedRigidbody != null)
         {
             if (other.attachedRigidbody.velocity.magnitude >= 2)
             {
@@ -46,6 +46,6 @@ public class Baseplates : MonoBehaviour
         }
 
 
-        Destroy(other);
+        if (other.attachedRigidbody != null) Destroy(other.gameObject);
     }
 }

@@ -221,7 +221,7 @@ public class Phoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
         base.OnPlayerLeftRoom(otherPlayer);
 
         Debug.Log(otherPlayer.NickName + "ragequit.");
-        playingPlayers--;
+        waitingPlayers--;
        
     }
 }

@@ -57,7 +57,6 @@ public class Playermovement : MonoBehaviour
                 moveDirection.y = (-1.0f);
                 
             }
-            CC.Move(moveDirection * Time.deltaTime);
             if (Input.GetKey(KeyCode.LeftShift))
             {
                 movespeed = 4f;

@@ -66,7 +66,7 @@ public class UIManager : MonoBehaviour
             AmmoText.text = (Ammo.ToString());
         }
         currentHealth = Mathf.Clamp((float)currentHealth, 0, AS.maxHP);
-        HPtext.text = currentHealth.ToString("f0");
+        if (PV.IsMine) HPtext.text = currentHealth.ToString("f0");
 
 
     }

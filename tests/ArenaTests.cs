@@ -7,7 +7,7 @@ using Xunit;
 
 public class ArenaTests
 {
-    // walks the avatar there, along x first or along z first, at 0.06 m a frame
+    // walks the avatar there, along x first or along z first, at 0.04 m a frame
     static void WalkTo(Component avatar, float x, float z, bool xFirst)
     {
         foreach (bool alongX in new[] { xFirst, !xFirst })
@@ -15,7 +15,7 @@ public class ArenaTests
             Vector3 at = avatar.transform.position;
             float d = alongX ? x - at.x : z - at.z;
             string key = alongX ? (d > 0 ? "D" : "A") : (d > 0 ? "W" : "S");
-            Play.Run("frames " + (int)Math.Round(Math.Abs(d) / 0.06) + " " + key);
+            Play.Run("frames " + (int)Math.Round(Math.Abs(d) / 0.04) + " " + key);
         }
     }
 
@@ -31,21 +31,22 @@ public class ArenaTests
     [Fact]
     public void StationsFallBeforeTheirBaseAndTheBaseEndsTheGame()
     {
-        Play.Arena(0);
+        AvatarCom avatar = Play.Arena(0);
         Play.Run("frames 260");
         Base station = Play.Get<Base>("BlueStation"), home = Play.Get<Base>("BlueBase");
         Hit("BlueStationPlate", "17mm", 10);
         Assert.Equal(1990, station.basehealth);
         Hit("BlueStationPlate", "42mm", 100);
         Assert.Equal(1790, station.basehealth);
+        Assert.DoesNotContain(Engine.Objects, g => g.name == "42mm(Clone)");
         Hit("BlueStationBottom", "42mm", 100);
-        Assert.Equal(1290, station.basehealth);
+        Assert.Equal(1490, station.basehealth);
         Hit("BlueBasePlate", "17mm", 10, "mycan");
         Assert.Equal(5000, home.basehealth);
         Assert.Equal("Invulnerable", Play.Text("BlueBaseHealth"));
 
         Hit("BlueStationPlate", "17mm", 10, "mycan");
-        Assert.Equal(40, station.basehealth);
+        Assert.Equal(240, station.basehealth);
         Hit("BlueStationPlate", "17mm", 10, "mycan");
         Play.Run("frames 1");
         Assert.Equal("5000", Play.Text("BlueBaseHealth"));
@@ -54,6 +55,8 @@ public class ArenaTests
         Hit("BlueBasePlate", "17mm", 10);
         Assert.Equal("*_*", Play.Text("BlueBaseHealth"));
         Assert.Equal("Invulnerable", Play.Text("RedBaseHealth"));
+        WalkTo(avatar, 0, -48.5f, true);
+        Assert.NotNull(avatar.GetComponent<CharacterController>());
     }
 
     [Fact]
@@ -88,6 +91,8 @@ public class ArenaTests
         Assert.True(avatar.doubledamage);
         Play.Run("frames 3000");
         Assert.False(avatar.doubledamage);
+        Play.Run("frames 200");
+        Assert.Single(rune.powerunes, r => r.GetComponent<MeshRenderer>().material.color == Color.green);
     }
 
     [Fact]
@@ -121,7 +126,7 @@ public class ArenaTests
         string log = Play.Logged("frames 20");
         Assert.True(Regex.Matches(log, "Regen\\?").Count > Regex.Matches(log, "oooooof").Count);
 
-        other.transform.position += new Vector3(0, 0, 20);
+        Play.Run("leave bob");
         Play.Run("frames 100 S", "frames 160");
         Assert.DoesNotContain(Engine.Objects, g => g.tag == "railspherebullets");
         Hit("Sentry", "17mm", 600);
@@ -180,7 +185,9 @@ public class ArenaTests
         Assert.StartsWith("Just imagine it's going up.", Play.Text("Game"));
         Play.Run("frames 360");
         Assert.Equal(Play.Find("IslandTop").transform.position, engineer.transform.position);
-        Play.Run("frames 1 U", "frames 151");
+        UnityEngine.Object.Instantiate((GameObject)Resources.Load("17mm"), engineer.transform.position, Quaternion.identity);
+        Assert.Equal("", Play.Errors("frames 1", "frames 1 U"));
+        Play.Run("frames 151");
         Assert.Equal(8, engineer.SetupAmmo);
         Play.Run("frames 150");
         Assert.Equal(16, engineer.SetupAmmo);

@@ -25,12 +25,18 @@ public class AvatarTests
         AssertSpawn(2, false, "OtherSPP1");
         AssertSpawn(6, false, "Missilo0");
         AssertSpawn(4, false, "OtherSPP0");
-        AssertSpawn(0, true, "OtherSPP0");
+        AssertSpawn(0, true, "SPP0");
         AssertSpawn(2, true, "SPP1");
         AssertSpawn(6, true, "Missilo1");
         AssertSpawn(5, true, "SPP0");
         AssertSpawn(7, false, "SPP0");
         Assert.Equal("Spectator(Clone)", Avatar.name);
+        Play.Run("join bob");
+        PhotonView bobs = PhotonNetwork.RemoteInstantiate("bob", "PhotonPrefabs/PhotonNetworkPlayer", Vector3.zero, Quaternion.identity).GetComponent<PhotonView>();
+        Play.Run("frames 1");
+        bobs.RPC("RPC_Team", RpcTarget.MasterClient); // bob's client asks the master for a team
+        Play.Run("frames 2");
+        Assert.Single(Engine.Objects, g => g.name == "Spectator(Clone)");
     }
 
     [Fact]

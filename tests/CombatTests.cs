@@ -40,7 +40,7 @@ public class CombatTests
         Play.Run("frames 1 V", "frames 1 Mouse0");
         Assert.Single(Shots("42mm"));
         Assert.Equal((149, 100f), (hero.SetupAmmo, hero.cooldownLimit));
-        Play.Run("frames 1 F", "frames 1 Mouse0");
+        Play.Run("frames 2 F", "frames 1 Mouse0");
         Assert.Equal((148, 110f), (hero.SetupAmmo, hero.cooldownLimit));
         Assert.Single(Shots("42mm"));
 

@@ -44,7 +44,7 @@ public class LobbyTests
     public void DelayedStartCountsDownOnceASecondPlayerComes()
     {
         DelayedRoom();
-        Play.Run("frames 600");
+        Play.Run("frames 600", "join carol", "frames 200", "leave carol", "frames 600");
         Assert.Equal("Menu", Scene);
         Play.Run("join bob", "frames 490");
         Assert.Equal("Menu", Scene);

@@ -1,3 +1,5 @@
+using System.Linq;
+using Photon.Pun;
 using UnityEngine;
 using Xunit;
 
@@ -14,10 +16,10 @@ public class MovementTests
     public void WalkingFollowsTheFacingAndRunsWithShift()
     {
         AvatarCom avatar = Play.Arena(0);
-        Assert.Equal(3f, Moved(avatar, "frames 50 W").z, 3);
-        Assert.Equal(-3f, Moved(avatar, "frames 50 S").z, 3);
-        Assert.Equal(5f, Moved(avatar, "frames 50 W LeftShift").z, 3);
-        Assert.Equal(3f, Moved(avatar, "frames 50 D").x, 3);
+        Assert.Equal(2f, Moved(avatar, "frames 50 W").z, 3);
+        Assert.Equal(-2f, Moved(avatar, "frames 50 S").z, 3);
+        Assert.Equal(4f, Moved(avatar, "frames 50 W LeftShift").z, 3);
+        Assert.Equal(2f, Moved(avatar, "frames 50 D").x, 3);
         Assert.Equal(0f, avatar.transform.position.y);
         Play.Run("frames 1 G");
         Assert.False(avatar.GetComponent<Playermovement>().detached);
@@ -37,8 +39,12 @@ public class MovementTests
     public void TheHeroDetachesWithG()
     {
         AvatarCom hero = Play.Arena(3);
+        Play.Run("join bob", "spawn bob 0 3 -30", "frames 2");
+        ArtilleryMode other = Engine.Objects.Last(g => g.name == "PlayerAvatar(Clone)").GetComponent<ArtilleryMode>();
+        other.GetComponent<PhotonView>().RPC("RPC_AddChar", RpcTarget.All, 3); // bob's own, after this copy's Start
         Play.Run("frames 1 G");
         Assert.True(hero.GetComponent<camerafollow>().detached);
+        Assert.False(other.detached);
         Assert.Equal(Vector3.zero, Moved(hero, "frames 10 W"));
         Assert.Equal(359f, hero.transform.eulerAngles.x, 2);
         Play.Run("frames 10 D");
@@ -46,7 +52,7 @@ public class MovementTests
         Play.Run("frames 1 G");
         Assert.False(hero.GetComponent<Playermovement>().detached);
         Assert.Equal(Vector3.zero, hero.GetComponent<camerafollow>().PlayerView.transform.localEulerAngles);
-        Assert.True(Moved(hero, "frames 10 W").z > 0.5f);
+        Assert.True(Moved(hero, "frames 10 W").z > 0.3f);
     }
 
     [Fact]
@@ -56,6 +62,7 @@ public class MovementTests
         Play.Run("frames 1 MouseX=10");
         Assert.Equal(20f, avatar.transform.eulerAngles.y, 2);
         Play.Run("frames 1 MouseY=-30");
+        Assert.Contains("No key MouseX=ten", Play.Logged("frames 1 MouseX=ten"));
         Assert.Equal(45f, avatar.transform.eulerAngles.x, 2);
 
         camerafollow view = avatar.GetComponent<camerafollow>();

@@ -30,6 +30,17 @@ static class Play
         return log.ToString();
     }
 
+    /// <summary>What the commands wrote to standard error (the exceptions of the scripts).</summary>
+    public static string Errors(params string[] commands)
+    {
+        TextWriter console = System.Console.Error;
+        var log = new StringWriter();
+        System.Console.SetError(log);
+        Run(commands);
+        System.Console.SetError(console);
+        return log.ToString();
+    }
+
     public static GameObject Find(string name) => Engine.Objects.FirstOrDefault(g => g.name == name);
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
     public static string Text(string name) => Get<UnityEngine.UI.Text>(name)?.text ?? Get<TextMesh>(name).text;

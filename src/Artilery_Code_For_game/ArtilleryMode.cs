@@ -23,7 +23,7 @@ public class ArtilleryMode : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.G) && Playerinfo.PI.role == 3 && PM != null)
+        if (PV.IsMine && Input.GetKeyDown(KeyCode.G) && Playerinfo.PI.role == 3 && PM != null)
         {
             detached = !detached;
             PM.detached = !PM.detached;

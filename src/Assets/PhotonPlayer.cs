@@ -24,7 +24,7 @@ public class PhotonPlayer : MonoBehaviour
     {
         if (myAvatar == null && myTeam != 0)
         {
-            if(Playerinfo.PI.role == 7)
+            if(Playerinfo.PI.role == 7 && PV.IsMine)
             {
                 myAvatar = PhotonNetwork.Instantiate(Path.Combine("PhotonPrefabs", "Spectator"), gamesetup.GS.SPP[0].position, gamesetup.GS.SPP[0].rotation, 0);
 
@@ -60,7 +60,7 @@ public class PhotonPlayer : MonoBehaviour
                 {
                     if (Playerinfo.PI.role == 0)
                     {
-                        myAvatar = PhotonNetwork.Instantiate(Path.Combine("PhotonPrefabs", "PlayerAvatar"), gamesetup.GS.otherSPP[0].position, gamesetup.GS.otherSPP[0].rotation, 0);
+                        myAvatar = PhotonNetwork.Instantiate(Path.Combine("PhotonPrefabs", "PlayerAvatar"), gamesetup.GS.SPP[0].position, gamesetup.GS.SPP[0].rotation, 0);
 
                     }
                     else if (Playerinfo.PI.role == 2)
@@ -74,7 +74,7 @@ public class PhotonPlayer : MonoBehaviour
                     }
                     else
                     {
-                        myAvatar = PhotonNetwork.Instantiate(Path.Combine("PhotonPrefabs", "PlayerAvatar"), gamesetup.GS.SPP[0].position, Quaternion.LookRotation(new Vector3(0f,180f,0f)), 0);
+                        myAvatar = PhotonNetwork.Instantiate(Path.Combine("PhotonPrefabs", "PlayerAvatar"), gamesetup.GS.SPP[0].position, Quaternion.Euler(0f,180f,0f), 0);
 
                     }
                 }

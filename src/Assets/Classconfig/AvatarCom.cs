@@ -278,7 +278,7 @@ public class AvatarCom : MonoBehaviour
 
 
         //i mean separating them makes it easy to do charactersitics
-        if (Input.GetKey(KeyCode.F))
+        if (Input.GetKeyDown(KeyCode.F))
         {
             if (avatarsetup.returnchra() == 3)
             {

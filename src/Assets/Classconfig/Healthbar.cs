@@ -20,6 +20,7 @@ public class Healthbar : MonoBehaviour
         PV = GetComponent<PhotonView>();
         AS = GetComponent<AvatarSetup>();
         currentHealth = AS.maxHP;
+        MS = this.transform.GetChild(this.transform.childCount - 1).GetComponent<MeshRenderer>();
         healthbar.maxValue = AS.maxHP;
         if (!PV.IsMine)
         {
@@ -33,7 +34,7 @@ public class Healthbar : MonoBehaviour
     {
         if (PV.IsMine)
         {
-            healthbar.maxValue = 100;
+            healthbar.maxValue = AS.maxHP;
             healthbar.value = (int)currentHealth;
             HPB.text = currentHealth.ToString("f0");
             currentHealth = Mathf.Clamp((float)currentHealth, 0, AS.maxHP);
@@ -52,6 +53,7 @@ public class Healthbar : MonoBehaviour
         Debug.Log("oog");
         currentHealth -= ad;
     }
+    [PunRPC]
     void Deadcolour()
     {
         MS.material.color = Color.black;

@@ -11,7 +11,7 @@ public class canIgetsomebulletstonight : MonoBehaviour
             Destroy(this);
         }
     }
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.U) && NearPlayer) {
             TransferCube = PhotonNetwork.Instantiate("Cube", transform.position, transform.rotation);

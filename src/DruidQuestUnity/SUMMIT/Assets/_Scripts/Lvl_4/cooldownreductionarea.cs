@@ -9,8 +9,8 @@ public class cooldownreductionarea : MonoBehaviour
             other.GetComponent<AvatarCom>().cooldownPerSecond *= 5;
             if(other.GetComponent<AvatarCom>().runicTimer != null) {
                 other.GetComponent<AvatarCom>().runicTimer.fontSize = 25;
+                other.GetComponent<AvatarCom>().runicTimer.text = "Cooldown x5\n";
             }       
-            other.GetComponent<AvatarCom>().runicTimer.text = "Cooldown x5\n";
             switch (state)
             {
                 case 1:
@@ -20,7 +20,7 @@ public class cooldownreductionarea : MonoBehaviour
                     }
                 break;
                 case 2:
-                    other.GetComponent<AvatarCom>().runicTimer.text = "";
+                    if (other.GetComponent<AvatarCom>().runicTimer != null) other.GetComponent<AvatarCom>().runicTimer.text = "";
                     Collider[] RangedNoMore = Physics.OverlapSphere(transform.position, 3);
                     foreach (Collider thing in RangedNoMore)
                     {
@@ -39,7 +39,7 @@ public class cooldownreductionarea : MonoBehaviour
     void OnTriggerExit(Collider other) {
         if(other.tag == "Avatar") {
             other.GetComponent<AvatarCom>().cooldownPerSecond /= 5;
-            other.GetComponent<AvatarCom>().runicTimer.text = "";
+            if (other.GetComponent<AvatarCom>().runicTimer != null) other.GetComponent<AvatarCom>().runicTimer.text = "";
             if (other.GetComponent<ArtilleryMode>() != null) {
                 other.GetComponent<ArtilleryMode>().inZone = false;
             }

@@ -82,6 +82,7 @@ public class powerunemain : MonoBehaviour
             doubleTeam[num].GetComponent<AvatarCom>().doubledamage = false;
         }
         Debug.Log("Ad revereted");
+        InvokeRepeating("Pickone", 3f, 2f); // once every rune's blingbling has set it free again
         StopCoroutine("DoubleADTimer");
     }
     

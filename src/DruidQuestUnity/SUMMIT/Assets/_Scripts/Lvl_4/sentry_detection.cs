@@ -15,7 +15,7 @@ public class sentry_detection : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        Players.RemoveAll(Person => Person == null);
         if (Players.Count > 0)
         {
             int i = 0;
