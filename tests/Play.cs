@@ -20,24 +20,18 @@ static class Play
     }
 
     /// <summary>What the commands wrote to standard output.</summary>
-    public static string Logged(params string[] commands)
-    {
-        TextWriter console = System.Console.Out;
-        var log = new StringWriter();
-        System.Console.SetOut(log);
-        Run(commands);
-        System.Console.SetOut(console);
-        return log.ToString();
-    }
+    public static string Logged(params string[] commands) => Captured(false, commands);
 
     /// <summary>What the commands wrote to standard error (the exceptions of the scripts).</summary>
-    public static string Errors(params string[] commands)
+    public static string Errors(params string[] commands) => Captured(true, commands);
+
+    static string Captured(bool errors, string[] commands)
     {
-        TextWriter console = System.Console.Error;
+        TextWriter console = errors ? System.Console.Error : System.Console.Out;
         var log = new StringWriter();
-        System.Console.SetError(log);
+        if (errors) System.Console.SetError(log); else System.Console.SetOut(log);
         Run(commands);
-        System.Console.SetError(console);
+        if (errors) System.Console.SetError(console); else System.Console.SetOut(console);
         return log.ToString();
     }
 
