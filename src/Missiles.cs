@@ -13,7 +13,7 @@ public class Missiles : MonoBehaviour
     void Start()
     {
         bulletspeed = 20;
-        Missile = (GameObject)Resources.Load("MIsil") as GameObject;
+        Missile = Resources.Load("MIsil") as GameObject;
         spread = 0.02f;
     }
 

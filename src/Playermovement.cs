@@ -54,7 +54,7 @@ public class Playermovement : MonoBehaviour
                 {
                     moveDirection = moveDirection + SlopeAngle;
                 }
-                moveDirection.y = (-1.0f);
+                moveDirection.y = -1.0f;
                 
             }
             if (Input.GetKey(KeyCode.LeftShift))

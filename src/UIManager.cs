@@ -63,7 +63,7 @@ public class UIManager : MonoBehaviour
     {
         if (AmmoText.enabled == true)
         {
-            AmmoText.text = (Ammo.ToString());
+            AmmoText.text = Ammo.ToString();
         }
         currentHealth = Mathf.Clamp((float)currentHealth, 0, AS.maxHP);
         if (PV.IsMine) HPtext.text = currentHealth.ToString("f0");

@@ -136,7 +136,6 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Sin(float f) => MathF.Sin(f);
         public static float Abs(float f) => MathF.Abs(f);
-        public static int RoundToInt(float f) => (int)MathF.Round(f);
     }
 
     public static class Random

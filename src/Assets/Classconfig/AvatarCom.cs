@@ -230,7 +230,7 @@ public class AvatarCom : MonoBehaviour
                 }
                 else if (Playerinfo.PI.role == 6 && Time.time >= attackrate)
                 {
-                    attackrate = Time.time + (2f / 1f);
+                    attackrate = Time.time + 2f;
 
                     PV.RPC("ShootaMissile", RpcTarget.All);
                 }
@@ -317,8 +317,8 @@ public class AvatarCom : MonoBehaviour
             runicTimer.fontSize = 25;
             runicTimer.color = Color.black;
             int minsleft = (int)num / 60;
-            string seconds = (num % 60F).ToString("f" + 1);
-            runicTimer.text = ("\n" + seconds);
+            string seconds = (num % 60F).ToString("f1");
+            runicTimer.text = "\n" + seconds;
         }
         else if (nearegen)
         {
@@ -361,7 +361,7 @@ public class AvatarCom : MonoBehaviour
         if (bulletname.tag == "railspherebullets")
         {
             Debug.Log("Regen?");
-            bulletname.GetComponent<bulletinfo>().RS.TakeDamage((((-1f) * other.GetComponent<bulletinfo>().AD)) * 0.2f);
+            bulletname.GetComponent<bulletinfo>().RS.TakeDamage(-other.GetComponent<bulletinfo>().AD * 0.2f);
         }
         if (bulletname.name == "17mm(Clone)")
         {

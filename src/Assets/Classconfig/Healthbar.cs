@@ -37,7 +37,7 @@ public class Healthbar : MonoBehaviour
             healthbar.maxValue = AS.maxHP;
             healthbar.value = (int)currentHealth;
             HPB.text = currentHealth.ToString("f0");
-            currentHealth = Mathf.Clamp((float)currentHealth, 0, AS.maxHP);
+            currentHealth = Mathf.Clamp(currentHealth, 0, AS.maxHP);
             if (currentHealth <= 0)
             {
                 currentHealth = 0.1f;

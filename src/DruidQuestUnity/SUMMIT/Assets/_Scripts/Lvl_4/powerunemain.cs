@@ -95,7 +95,7 @@ public class powerunemain : MonoBehaviour
             a += " " + rune.GetComponent<powerune>().Returnhit().ToString();
         }
         do {
-            selectedrune = Mathf.RoundToInt(Random.Range(0, 5));
+            selectedrune = Random.Range(0, 5);
         } while (powerunes[selectedrune].GetComponent<powerune>().Returnhit() == true);
         powerunes[selectedrune].GetComponent<powerune>().Pickone(1);
     }
