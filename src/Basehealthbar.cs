@@ -7,13 +7,13 @@ public class Basehealthbar : MonoBehaviour
     int timescalled;
     PhotonView pv;
 
-    TextMesh bruh;
+    TextMesh healthText;
     // Start is called before the first frame update
     void Start()
     {
         timescalled = 0;
         pv = GetComponent<PhotonView>();
-        bruh = GetComponent<TextMesh>();
+        healthText = GetComponent<TextMesh>();
         
     }
 
@@ -22,15 +22,15 @@ public class Basehealthbar : MonoBehaviour
     {
         if (GetComponentInParent<Base>().Istation() == false && GetComponentInParent<Base>().Isinvuln() == true)
         {
-            bruh.text ="Invulnerable";
+            healthText.text ="Invulnerable";
         }
         else if (Besa.basehealth < 0)
         {
-            bruh.text = "*_*";
+            healthText.text = "*_*";
         }
         else
         {
-            bruh.text = Besa.basehealth.ToString();
+            healthText.text = Besa.basehealth.ToString();
         }
     }
 

@@ -38,9 +38,9 @@ public class Grandtimer : MonoBehaviour
     }
 
     [PunRPC]
-    void updateClock(double Tise)
+    void updateClock(double timeLeft)
     {
-        if(Tise < 5)
+        if(timeLeft < 5)
         {
             cc.color = Color.red;
         }
@@ -49,7 +49,7 @@ public class Grandtimer : MonoBehaviour
             cc.color = Color.white;
         }
 
-        cc.text = Tise.ToString("f0");
+        cc.text = timeLeft.ToString("f0");
     }
 
     void RefreshTimes()

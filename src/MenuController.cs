@@ -3,12 +3,12 @@ using UnityEngine.UI;
 public class MenuController : MonoBehaviour
 {
 
-    public void OnSelectRole(int rol)
+    public void OnSelectRole(int role)
     {
         if (Playerinfo.PI != null)
         {
-            Playerinfo.PI.role = rol;
-            PlayerPrefs.SetInt("MyChar", rol);
+            Playerinfo.PI.role = role;
+            PlayerPrefs.SetInt("MyChar", role);
         }
     }
 }

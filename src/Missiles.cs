@@ -28,10 +28,10 @@ public class Missiles : MonoBehaviour
 
     void Shoot()
     {
-        GameObject Sho = Instantiate(Missile);
-        Sho.transform.position = this.transform.position;
-        Sho.transform.rotation = bulletsource.transform.rotation;
-        Sho.GetComponent<Rigidbody>().velocity = (bulletsource.transform.forward + new Vector3(Random.Range(-spread, spread), Random.Range(-spread, spread), Random.Range(-spread, spread))) * bulletspeed;
+        GameObject missile = Instantiate(Missile);
+        missile.transform.position = this.transform.position;
+        missile.transform.rotation = bulletsource.transform.rotation;
+        missile.GetComponent<Rigidbody>().velocity = (bulletsource.transform.forward + new Vector3(Random.Range(-spread, spread), Random.Range(-spread, spread), Random.Range(-spread, spread))) * bulletspeed;
 
 
     }

@@ -25,9 +25,9 @@ public class Phoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
     bool readytoStart;
     public float startingTime;
 
-    float minPlayers;
+    float lessThanMaxPlayers;
 
-    float maxPlayers;
+    float atMaxPlayers;
     float timetoStart;
 
     void Awake()
@@ -67,8 +67,8 @@ public class Phoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
         PV = GetComponent<PhotonView>();
         readytoCount = false;
         readytoStart = false;
-        minPlayers = timetoStart;
-        maxPlayers = 6;
+        lessThanMaxPlayers = timetoStart;
+        atMaxPlayers = 6;
         timetoStart = startingTime;
     }
 
@@ -85,14 +85,14 @@ public class Phoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
             {
                 if (readytoStart)
                 {
-                    maxPlayers -= Time.deltaTime;
-                    minPlayers = maxPlayers;
-                    timetoStart = minPlayers;
+                    atMaxPlayers -= Time.deltaTime;
+                    lessThanMaxPlayers = atMaxPlayers;
+                    timetoStart = lessThanMaxPlayers;
                 }
                 else if (readytoCount)
                 {
-                    minPlayers -= Time.deltaTime;
-                    timetoStart = minPlayers;
+                    lessThanMaxPlayers -= Time.deltaTime;
+                    timetoStart = lessThanMaxPlayers;
                 }
                 Debug.Log("Time to start" + timetoStart);
                 if (timetoStart <= 0)
@@ -176,9 +176,9 @@ public class Phoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
 
     void restartTimer()
     {
-        minPlayers = startingTime;
+        lessThanMaxPlayers = startingTime;
         timetoStart = startingTime;
-        maxPlayers = 6;
+        atMaxPlayers = 6;
 
         readytoCount = false;
         readytoStart = false;

@@ -43,7 +43,7 @@ public class AvatarCom : MonoBehaviour
     //the 30 seconds for the engi
     public bool near;
     public bool nearegen;
-    float thirtyseconds = 10;
+    float timerEnd = 10;
 
     //refill stuff
     public Text AmmoText;
@@ -125,7 +125,7 @@ public class AvatarCom : MonoBehaviour
     }
     public void TimeMebihct()
     {
-        thirtyseconds = Time.time + 5;
+        timerEnd = Time.time + 5;
         timing = true;
         Debug.Log(timing);
     }
@@ -138,14 +138,14 @@ public class AvatarCom : MonoBehaviour
 
         near = close;
     }
-    public void closetoregen(bool closee)
+    public void closetoregen(bool close)
     {
-        if (!closee)
+        if (!close)
         {
             runicTimer.text = " ";
         }
 
-        nearegen = closee;
+        nearegen = close;
     }
     public void takeDamage(int damage)
     {
@@ -280,7 +280,7 @@ public class AvatarCom : MonoBehaviour
         //i mean separating them makes it easy to do charactersitics
         if (Input.GetKeyDown(KeyCode.F))
         {
-            if (avatarsetup.returnchra() == 3)
+            if (avatarsetup.returnchar() == 3)
             {
                 FiringLargeBullets = !FiringLargeBullets;
             }
@@ -305,24 +305,24 @@ public class AvatarCom : MonoBehaviour
         CooldownBar.value = cooldownLimit;
         if (timing)
         {
-            float num = thirtyseconds - Time.time;
-            if (num <= 0)
+            float timeleft = timerEnd - Time.time;
+            if (timeleft <= 0)
             {
                 timing = false;
-                num = 0;
+                timeleft = 0;
                 runicTimer.text = "0:00";
                 StartCoroutine("Blinkdeath");
             }
 
             runicTimer.fontSize = 25;
             runicTimer.color = Color.black;
-            int minsleft = (int)num / 60;
-            string seconds = (num % 60F).ToString("f1");
+            int minsleft = (int)timeleft / 60;
+            string seconds = (timeleft % 60F).ToString("f1");
             runicTimer.text = "\n" + seconds;
         }
         else if (nearegen)
         {
-            if (PV.GetComponent<AvatarSetup>().returnchra() == 1 || PV.GetComponent<AvatarSetup>().returnchra() == 5)
+            if (PV.GetComponent<AvatarSetup>().returnchar() == 1 || PV.GetComponent<AvatarSetup>().returnchar() == 5)
             {
                 runicTimer.fontSize = 25;
                 runicTimer.color = Color.black;
@@ -353,17 +353,17 @@ public class AvatarCom : MonoBehaviour
     }
     private void OnTriggerEnter(Collider other)
     {
-        GameObject bulletname = other.gameObject;
+        GameObject bullet = other.gameObject;
         if (avatarsetup.Charval == 2)
         {
             return;
         }
-        if (bulletname.tag == "railspherebullets")
+        if (bullet.tag == "railspherebullets")
         {
             Debug.Log("Regen?");
-            bulletname.GetComponent<bulletinfo>().RS.TakeDamage(-other.GetComponent<bulletinfo>().AD * 0.2f);
+            bullet.GetComponent<bulletinfo>().RS.TakeDamage(-other.GetComponent<bulletinfo>().AD * 0.2f);
         }
-        if (bulletname.name == "17mm(Clone)")
+        if (bullet.name == "17mm(Clone)")
         {
             if (other.attachedRigidbody.velocity.magnitude >= 4 && PV.IsMine)
             {
@@ -373,7 +373,7 @@ public class AvatarCom : MonoBehaviour
             }
 
         }
-        if (bulletname.name == "42mm(Clone)")
+        if (bullet.name == "42mm(Clone)")
         {
             if (other.attachedRigidbody.velocity.magnitude >= 4 && PV.IsMine)
             {
@@ -573,11 +573,11 @@ public class AvatarCom : MonoBehaviour
         Destroy(missile, 3f);
     }
     [PunRPC]
-    void Displayl(int dip)
+    void Displayl(int seconds)
     {
-        if (dip > 0)
+        if (seconds > 0)
         {
-            Gametext.text = dip.ToString();
+            Gametext.text = seconds.ToString();
         }
         else
         {

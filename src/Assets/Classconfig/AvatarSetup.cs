@@ -136,7 +136,7 @@ public class AvatarSetup : MonoBehaviour
         MS3.enabled = false;
         CS.youdedson();
     }
-    public int returnchra()
+    public int returnchar()
     {
         return Charval;
     }

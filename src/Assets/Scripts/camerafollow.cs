@@ -124,11 +124,11 @@ public class camerafollow : MonoBehaviour
     public void youdedson()
     {
         ded = true;
-        StartCoroutine(deathercimt());
+        StartCoroutine(DeathTimer());
     }
 
 
-    IEnumerator deathercimt()
+    IEnumerator DeathTimer()
     {
         yield return new WaitForSeconds(5);
         ded = false;

@@ -34,21 +34,21 @@ public class powerunemain : MonoBehaviour
             Debug.Log("Nice");
             doubleTeam = GameObject.FindGameObjectsWithTag("Avatar");
             Debug.Log(doubleTeam.Length);
-            for (int num = 0; num < doubleTeam.Length; num++)
+            for (int i = 0; i < doubleTeam.Length; i++)
             {
-                if (doubleTeam[num].GetComponent<AvatarCom>() != null)
+                if (doubleTeam[i].GetComponent<AvatarCom>() != null)
                 {
                     Debug.Log("This be a player ni-");
-                    if (fronback && doubleTeam[num].GetComponent<AvatarCom>().Team == 0)
+                    if (fronback && doubleTeam[i].GetComponent<AvatarCom>().Team == 0)
                     {
-                        doubleTeam[num].GetComponent<AvatarCom>().doubledamage = true;
+                        doubleTeam[i].GetComponent<AvatarCom>().doubledamage = true;
                         Debug.Log("Are we even getting to ehre");
-                        Debug.Log(doubleTeam[num].GetComponent<AvatarCom>().Team);
+                        Debug.Log(doubleTeam[i].GetComponent<AvatarCom>().Team);
                     }
-                    else if (!fronback && doubleTeam[num].GetComponent<AvatarCom>().Team == 1)
+                    else if (!fronback && doubleTeam[i].GetComponent<AvatarCom>().Team == 1)
                     {
-                        doubleTeam[num].GetComponent<AvatarCom>().doubledamage = true;
-                        Debug.Log(doubleTeam[num].GetComponent<AvatarCom>().Team);
+                        doubleTeam[i].GetComponent<AvatarCom>().doubledamage = true;
+                        Debug.Log(doubleTeam[i].GetComponent<AvatarCom>().Team);
                     }
                 }
             }
@@ -77,9 +77,9 @@ public class powerunemain : MonoBehaviour
 
     IEnumerator DoubleADTimer() {
         yield return new WaitForSeconds(60f);
-        for (int num = 0; num < doubleTeam.Length; num++)
+        for (int i = 0; i < doubleTeam.Length; i++)
         {
-            doubleTeam[num].GetComponent<AvatarCom>().doubledamage = false;
+            doubleTeam[i].GetComponent<AvatarCom>().doubledamage = false;
         }
         Debug.Log("Ad revereted");
         InvokeRepeating("Pickone", 3f, 2f); // once every rune's blingbling has set it free again

@@ -38,7 +38,7 @@ public class regen : MonoBehaviour
         }
         other.GetComponent<AvatarCom>().closetoregen(true);
         //1 corresponds with hollow
-        if (other.GetComponent<AvatarSetup>().returnchra() == 1 || other.GetComponent<AvatarSetup>().returnchra() == 5) {
+        if (other.GetComponent<AvatarSetup>().returnchar() == 1 || other.GetComponent<AvatarSetup>().returnchar() == 5) {
             if (Input.GetKeyDown(KeyCode.O) && filled == false)
             {
                 StartCoroutine(StockWait(other));

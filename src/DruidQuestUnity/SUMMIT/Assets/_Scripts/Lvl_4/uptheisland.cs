@@ -11,7 +11,7 @@ public class uptheisland : MonoBehaviour
             return;
         }
         other.GetComponent<AvatarCom>().closenough(true);
-        if (other.GetComponent<AvatarSetup>().returnchra() == 4) {
+        if (other.GetComponent<AvatarSetup>().returnchar() == 4) {
             if(Input.GetKeyDown(KeyCode.U))
             {
                 Debug.Log("You can you up nibba");
