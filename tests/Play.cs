@@ -20,18 +20,17 @@ static class Play
     }
 
     /// <summary>What the commands wrote to standard output.</summary>
-    public static string Logged(params string[] commands) => Captured(false, commands);
+    public static string Logged(params string[] commands) => Captured(System.Console.Out, System.Console.SetOut, commands);
 
     /// <summary>What the commands wrote to standard error (the exceptions of the scripts).</summary>
-    public static string Errors(params string[] commands) => Captured(true, commands);
+    public static string Errors(params string[] commands) => Captured(System.Console.Error, System.Console.SetError, commands);
 
-    static string Captured(bool errors, string[] commands)
+    static string Captured(TextWriter console, System.Action<TextWriter> redirect, string[] commands)
     {
-        TextWriter console = errors ? System.Console.Error : System.Console.Out;
         var log = new StringWriter();
-        if (errors) System.Console.SetError(log); else System.Console.SetOut(log);
+        redirect(log);
         Run(commands);
-        if (errors) System.Console.SetError(console); else System.Console.SetOut(console);
+        redirect(console);
         return log.ToString();
     }
 
